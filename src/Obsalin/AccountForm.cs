@@ -1,6 +1,5 @@
 using AngleSharp;
 using Microsoft.Web.WebView2.Core;
-using Obsalin.Ams;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -9,8 +8,6 @@ using System.Linq;
 using System.Security;
 using System.Threading.Tasks;
 using Microsoft.Web.WebView2.Core.DevToolsProtocolExtension;
-using Obsalin.Properties;
-using Obsalin.UIPage;
 using Sunny.UI;
 using System.Security.Cryptography;
 using Mapster;
@@ -22,6 +19,7 @@ using CustomExControl;
 using Newtonsoft.Json;
 using WebView2Element = WebView2.DevTools.Dom.Element;
 using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
+using CT = Obsalin.TranslationText;
 
 namespace Obsalin
 {
@@ -240,7 +238,7 @@ namespace Obsalin
                             detailProgress = 20;
                             Invoke(new Action(() =>
                             {
-                                Progres.Value++;
+                                AdvanceProgress();
                             }));
 
                             detailProgress = 21;
@@ -263,7 +261,7 @@ namespace Obsalin
                 }
 
                 detailProgress = 23;
-                StopScrape();
+                ResetToIdleState();
 
                 timerSaveSetting.Enabled = false;
 

@@ -92,6 +92,19 @@ namespace Obsalin
             if (SdhInit) SetFilterPhoneInitial();
         }
 
+        private void BtnOK_Click(object sender, EventArgs e)
+        {
+            Session.Cfg.Username = Username.Text;
+            Session.Cfg.Password = Password.Text.EncryptRSA(Module1.SERT("0", 1356048463));
+            Session.Cfg.IntervalListMin = int.Parse(IntervalListMin.Text);
+            Session.Cfg.IntervalListMax = int.Parse(IntervalListMax.Text);
+            Session.Cfg.IntervalNextPageMin = int.Parse(IntervalNextPageMin.Text);
+            Session.Cfg.IntervalNextPageMax = int.Parse(IntervalNextPageMax.Text);
+            Session.Cfg.IntervalDetailMin = int.Parse(IntervalDetailMin.Text);
+            Session.Cfg.IntervalDetailMax = int.Parse(IntervalDetailMax.Text);
+            Session.Cfg.FilterUrls = FilterUrls.Text;
+        }
+
         public void SetCfg(AppSettings cfg)
         {
             Username.Text = cfg.Username;
