@@ -57,6 +57,7 @@ namespace Obsalin
             TimerWaiting.Tick += TimerWaiting_Tick;
 
             ClientSize = new Size(1000, 700);
+            StartPosition = FormStartPosition.CenterScreen;
             Controls.Add(Browser);
             Controls.Add(LogBox);
             Controls.Add(PanelTop);
