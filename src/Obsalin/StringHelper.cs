@@ -21,11 +21,7 @@ namespace Obsalin
         /// </summary>
         public static string GetBetween(string text, string start, string end)
         {
-            int from = text.IndexOf(start, StringComparison.Ordinal);
-            if (from < 0) return "";
-            from += start.Length;
-            int to = text.IndexOf(end, from, StringComparison.Ordinal);
-            return to < 0 ? "" : text.Substring(from, to - from);
+            return text.GetAfter(start).GetBefore(end);
         }
 
         /// <summary>
