@@ -230,7 +230,7 @@ namespace Obsalin
                             detailProgress = 19;
                             Session.Targets.RemoveAll(t => t.ExtId == extId);
                             Result.AddData(d);
-                            Session.LastUpdate = DateTime.Now;
+                            Session.LastUpdate = DateTime.UtcNow;
                             SaveSession(false);
 
                             ((dynamic)FrmMenu).SetAccountText(Account, Result.Datas.Count.ToString());
@@ -267,7 +267,7 @@ namespace Obsalin
 
                 Session.LastProcess = "";
 
-                Session.LastUpdate = DateTime.Now;
+                Session.LastUpdate = DateTime.UtcNow;
 
                 SaveSession(false);
 
@@ -283,7 +283,10 @@ namespace Obsalin
                 }
 
                 detailProgress = 25;
-                Browser.WebView.CoreWebView2.Navigate(url);
+                if (url != "")
+                {
+                    Browser.WebView.CoreWebView2.Navigate(url);
+                }
                 string completed = Sunny.UI.BaseConfig<CT>.Current.Completed.Replace("{0}", ToolName);
                 AddLog(completed, "", true);
                 ShowSuccessDialog(completed, true);
@@ -291,6 +294,7 @@ namespace Obsalin
             catch (Exception ex)
             {
                 AddLog($"Step {detailProgress}: {ex.Message}", "冈冿冿冢冿", true);
+                ResetToIdleState();
             }
         }
     }

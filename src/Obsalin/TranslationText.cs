@@ -6,6 +6,7 @@ namespace Obsalin
     {
         public string Start { get; set; } = "Start";
         public string Stop { get; set; } = "Stop";
+        public string GetList { get; set; } = "Get list";
         public string GetDetail { get; set; } = "Get detail";
         public string DetailDataNotFound { get; set; } = "detail data not found";
         public string DuplicateData { get; set; } = "duplicate data";
