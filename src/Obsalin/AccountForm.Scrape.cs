@@ -19,7 +19,6 @@ using CustomExControl;
 using Newtonsoft.Json;
 using WebView2Element = WebView2.DevTools.Dom.Element;
 using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
-using CT = Obsalin.TranslationText;
 
 namespace Obsalin
 {
@@ -55,7 +54,7 @@ namespace Obsalin
                     progres++;
                     url = d.Url;
 
-                    AddLog($"{Sunny.UI.BaseConfig<CT>.Current.GetDetail} {progres}/{total}: {d.Name}", "", true);
+                    AddLog($"{BaseConfig<TranslationText>.Current.GetDetail} {progres}/{total}: {d.Name}", "", true);
 
                     // Navigate to a page and wait until it is fully loaded
                     await Browser.NavigateAndWaitAsync(d.Url, 30000);
@@ -73,7 +72,7 @@ namespace Obsalin
                     HtmlElement x;
                     if (el != null)
                     {
-                        AddLog($"Row {detailProgress}: {d.Url}; {Sunny.UI.BaseConfig<CT>.Current.DetailDataNotFound}", "ﴃﴤﴬﴥ", true);
+                        AddLog($"Row {detailProgress}: {d.Url}; {BaseConfig<TranslationText>.Current.DetailDataNotFound}", "ﴃﴤﴬﴥ", true);
                         Session.Targets.RemoveAll(t => t.ExtId == extId);
                     }
                     else
@@ -93,7 +92,7 @@ namespace Obsalin
 
                         if (Result.Datas.Where(t => t.Equals(d)).FirstOrDefault() != null)
                         {
-                            AddLog($"Row {detailProgress}: {d.Url}; {Sunny.UI.BaseConfig<CT>.Current.DuplicateData}", "\uEB01\uEB26\uEB2E\uEB27", true);
+                            AddLog($"Row {detailProgress}: {d.Url}; {BaseConfig<TranslationText>.Current.DuplicateData}", "\uEB01\uEB26\uEB2E\uEB27", true);
                             Session.Targets.RemoveAll(t => t.ExtId == extId);
                         }
                         else
@@ -287,7 +286,7 @@ namespace Obsalin
                 {
                     Browser.WebView.CoreWebView2.Navigate(url);
                 }
-                string completed = Sunny.UI.BaseConfig<CT>.Current.Completed.Replace("{0}", ToolName);
+                string completed = BaseConfig<TranslationText>.Current.Completed.Replace("{0}", ToolName);
                 AddLog(completed, "", true);
                 ShowSuccessDialog(completed, true);
             }

@@ -7,7 +7,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using static Module1;
-using CT = Obsalin.TranslationText;
 
 namespace Obsalin
 {
@@ -27,7 +26,7 @@ namespace Obsalin
                 BtnExportToExcel.Visible = false;
                 Session.IsProcessing = true;
                 Session.IsStopScroll = true;
-                BtnProses.Text = BaseConfig<CT>.Current.Stop;
+                BtnProses.Text = BaseConfig<TranslationText>.Current.Stop;
                 BtnProses.Enabled = true;
                 timerSaveSetting.Enabled = true;
                 timerSaveToDb.Enabled = true;
@@ -61,7 +60,7 @@ namespace Obsalin
             BtnRefreshList.Enabled    = true;
             BtnOtherOptions.Enabled   = true;
             BtnActions.Enabled        = true;
-            BtnProses.Text            = BaseConfig<CT>.Current.Start;
+            BtnProses.Text            = BaseConfig<TranslationText>.Current.Start;
             BtnProses.Enabled         = true;
             Progres.Visible           = false;
             BtnExportToExcel.Visible  = Result.Datas.Count > 0;
