@@ -69,7 +69,6 @@ namespace Obsalin
                     string extId = d.ExtId;
 
                     HtmlElement el = await Driver.FindElementSafe("ﷵﷵﶩﶪﶻﶴﶁﶮﶿﶢﶮﷲﷳ\uFDE7﷽\uFDEE\uFDEA\uFDEEﷺﶉﶟﶟﷺﶖﶟﶒﶎﷺﶟﶓﷺﶟﶖﶛﷺﶟﶔﶛﶗﷺﶉﶓﶓﶔﷴﷴﷴ﷽ﶇ", true);
-                    HtmlElement x;
                     if (el != null)
                     {
                         AddLog($"Row {detailProgress}: {d.Url}; {BaseConfig<TranslationText>.Current.DetailDataNotFound}", "ﴃﴤﴬﴥ", true);
@@ -100,64 +99,57 @@ namespace Obsalin
                             detailProgress = 9;
 
                             el = await Driver.WaitElementSafe("a[data-phone]", true, 30000);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.Phone = await x.EvaluateFunctionAsync<string>("(e) => e.getAttribute('data-phone')", x);
+                                d.Phone = await el.EvaluateFunctionAsync<string>("(e) => e.getAttribute('data-phone')", el);
                                 d.Phone = d.Phone.ExtractNumber();
                             }
                             detailProgress = 10;
 
                             el = await Driver.FindElementSafe("p[data-rawsrc]", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.Phone2 = await x.EvaluateFunctionAsync<string>("(e) => e.getAttribute('data-rawsrc')", x);
+                                d.Phone2 = await el.EvaluateFunctionAsync<string>("(e) => e.getAttribute('data-rawsrc')", el);
                             }
 
                             detailProgress = 12;
                             el = await Driver.FindElementSafe("div > h3.h3.page-wrapper__headline", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.Name = await x.EvaluateFunctionAsync<string>("(x)=> x.textContent", x);
+                                d.Name = await el.EvaluateFunctionAsync<string>("(x)=> x.textContent", el);
                             }
 
                             detailProgress = 55;
 
                             el = await Driver.FindElementSafe("ﳴﳴﲿﲲﲭﲀﲛﲸﲷﲺﲨﲨﳦﳼﲸﲴﲶﲫﲺﲵﲢﳶﲲﲵﲽﲴﳼﲆﳴﳴﲲﲶﲼ", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.Username = await x.GetAttributeAsync("傸傥傸傠傩");
+                                d.Username = await el.GetAttributeAsync("傸傥傸傠傩");
                             }
 
                             detailProgress = 13;
 
                             el = await Driver.FindElementSafe("div.information > dl:nth-child(2) > dd", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.OpenHours = await x.EvaluateFunctionAsync<string>("(e) => e.textContent", x);
+                                d.OpenHours = await el.EvaluateFunctionAsync<string>("(e) => e.textContent", el);
                                 d.OpenHours = d.OpenHours.Replace("⮏", "\uF271\uF27D");
                             }
 
                             detailProgress = 14;
 
                             el = await Driver.FindElementSafe("a.external-link-wrapper", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.Website = await x.EvaluateFunctionAsync<string>("(e) => e.href", x);
+                                d.Website = await el.EvaluateFunctionAsync<string>("(e) => e.href", el);
                             }
 
                             detailProgress = 40;
 
                             el = await Driver.FindElementSafe("meta[itemprop='geo']", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                string cad = await x.EvaluateFunctionAsync<string>("ῩᾬᾱᾲᾬῩᾢῤ῾ῩῪ", x);
+                                string cad = await el.EvaluateFunctionAsync<string>("ῩᾬᾱᾲᾬῩᾢῤ῾ῩῪ", el);
                                 cad = StringEx.SplitLast(cad, "™", false);
                                 d.Latitude = cad.GetBefore("㱨");
                                 d.Longitude = cad.GetAfter("燈");
@@ -165,10 +157,9 @@ namespace Obsalin
 
                             detailProgress = 8;
                             el = await Driver.FindElementSafe("img.single-element__main-image.hover-effect", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                d.Photo = await x.EvaluateFunctionAsync<string>("el => el.src", x);
+                                d.Photo = await el.EvaluateFunctionAsync<string>("el => el.src", el);
                             }
 
                             await Browser.NavigateAndWaitAsync(detailUrl, 30000);
@@ -177,10 +168,9 @@ namespace Obsalin
 
                             detailProgress = 11;
                             el = await Driver.FindElementSafe("", true);
-                            x = el;
-                            if (x != null)
+                            if (el != null)
                             {
-                                string content = await x.EvaluateFunctionAsync<string>("", x);
+                                string content = await el.EvaluateFunctionAsync<string>("", el);
                                 d.Address = StringHelper.GetBetween(content, "", "볖");
                                 d.Email = StringHelper.GetBetween(content, "ញ១ឡឭឥហ៶", "㵍");
                                 d.Website = content.GetAfter("");
